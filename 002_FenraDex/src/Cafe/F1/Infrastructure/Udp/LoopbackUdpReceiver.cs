@@ -1,0 +1,88 @@
+using System.Buffers;
+using System.Net;
+using System.Net.Sockets;
+
+namespace Cafe.F1.Infrastructure.Udp;
+
+public sealed class LoopbackUdpReceiver
+{
+    private readonly LoopbackUdpOptions _options;
+    private readonly TimeProvider _timeProvider;
+
+    public LoopbackUdpReceiver(LoopbackUdpOptions options, TimeProvider? timeProvider = null)
+    {
+        _options = options ?? throw new ArgumentNullException(nameof(options));
+        _timeProvider = timeProvider ?? TimeProvider.System;
+        // Port 0 passes this check and lets the OS choose a free port.
+        if (_options.Port is < 0 or > 65535)
+        {
+            throw new ArgumentOutOfRangeException(nameof(options), "UDP port is outside the valid range.");
+        }
+
+        // 29 bytes is the smallest size accepted; 65535 is the upper bound.
+        if (_options.MaximumDatagramBytes is < 29 or > 65535)
+        {
+            throw new ArgumentOutOfRangeException(nameof(options), "Maximum datagram size is outside 29..65535.");
+        }
+    }
+
+    public async Task RunAsync(
+        Func<ReadOnlyMemory<byte>, DateTimeOffset, CancellationToken, ValueTask> onDatagram,
+        CancellationToken cancellationToken = default)
+    {
+        await RunAsync(onDatagram, () => { }, cancellationToken).ConfigureAwait(false);
+    }
+
+    public async Task RunAsync(
+        Func<ReadOnlyMemory<byte>, DateTimeOffset, CancellationToken, ValueTask> onDatagram,
+        Action onBound,
+        CancellationToken cancellationToken = default)
+    {
+        ArgumentNullException.ThrowIfNull(onDatagram);
+        ArgumentNullException.ThrowIfNull(onBound);
+        using var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+        // Prevents another socket from binding the same port and sharing the telemetry traffic.
+        socket.ExclusiveAddressUse = true;
+        // Binding to loopback only accepts datagrams sent to the local machine.
+        socket.Bind(new IPEndPoint(IPAddress.Loopback, _options.Port));
+        // Runs after Bind succeeds, so callers can wait on it before sending packets.
+        onBound();
+
+        // Rent can return a larger array, so reads are sliced to MaximumDatagramBytes. A longer
+        // datagram does not fit in this buffer.
+        var buffer = ArrayPool<byte>.Shared.Rent(_options.MaximumDatagramBytes);
+        try
+        {
+            EndPoint remote = new IPEndPoint(IPAddress.Loopback, 0);
+            while (!cancellationToken.IsCancellationRequested)
+            {
+                var result = await socket.ReceiveFromAsync(
+                        buffer.AsMemory(0, _options.MaximumDatagramBytes),
+                        SocketFlags.None,
+                        remote,
+                        cancellationToken)
+                    .ConfigureAwait(false);
+                // Datagrams whose source is not loopback are dropped without calling the handler.
+                if (result.RemoteEndPoint is not IPEndPoint source || !IPAddress.IsLoopback(source.Address))
+                {
+                    continue;
+                }
+
+                var received = _timeProvider.GetUtcNow();
+                // The memory points into the pooled buffer, which the next receive overwrites and
+                // which is returned when the loop ends, so the handler must copy any bytes it
+                // keeps after returning.
+                await onDatagram(buffer.AsMemory(0, result.ReceivedBytes), received, cancellationToken)
+                    .ConfigureAwait(false);
+            }
+        }
+        catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested)
+        {
+            return;
+        }
+        finally
+        {
+            ArrayPool<byte>.Shared.Return(buffer);
+        }
+    }
+}
