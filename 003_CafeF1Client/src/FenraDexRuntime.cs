@@ -98,7 +98,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
 
     private DeviceRegistration? _registration;
     private PlaySessionDto? _playSession;
-    private PairingChallengeDto? _challenge;
+    private FenraDex.F1.Generated.PairingChallenge? _challenge;
     private PlayerCapture? _playerCapture;
     /// <summary>
     /// Copied under _statusGate by the count loop every second.
@@ -383,7 +383,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
 
             _pairingRequested = false;
             _challenge = null;
-            await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.PlayerLoggedOut).ConfigureAwait(false);
+            await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Logout).ConfigureAwait(false);
             registration = registration with { LogoutPending = true };
             await SaveRegistrationAsync(registration, cancellationToken).ConfigureAwait(false);
             SetStatus(FenraDexRuntimeState.Paired, "Finishing the player logout…");
@@ -419,7 +419,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
             }
 
             SetStatus(FenraDexRuntimeState.Stopping, "Saving the active recording locally…");
-            await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.ApplicationStopped).ConfigureAwait(false);
+            await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Interrupted).ConfigureAwait(false);
             _applicationStop.Cancel();
             await AwaitBackgroundAsync(_controlTask).ConfigureAwait(false);
             await AwaitBackgroundAsync(_uploadTask).ConfigureAwait(false);
@@ -467,7 +467,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
             {
                 // On revocation the registration is kept so EnrollAsync can replace it. Captured
                 // data is closed and stays in the local store.
-                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.ApplicationStopped).ConfigureAwait(false);
+                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Interrupted).ConfigureAwait(false);
                 _playSession = null;
                 _challenge = null;
                 _pairingRequested = false;
@@ -522,7 +522,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
 
         if (response.PlaySession?.LogoutRequestedAt is not null)
         {
-            await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.PlayerLoggedOut).ConfigureAwait(false);
+            await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Logout).ConfigureAwait(false);
             var pendingLogout = registration with { LogoutPending = true };
             await SaveRegistrationAsync(pendingLogout, cancellationToken).ConfigureAwait(false);
             await AcknowledgeLogoutCoreAsync(pendingLogout, cancellationToken).ConfigureAwait(false);
@@ -533,7 +533,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
             // logout before the new one starts.
             if (_playSession?.Id != player.Id)
             {
-                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.PlayerLoggedOut).ConfigureAwait(false);
+                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Logout).ConfigureAwait(false);
                 _playSession = player;
                 _challenge = null;
                 _pairingRequested = false;
@@ -543,7 +543,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
             }
             else if (_playerCapture?.RunTask.IsCompleted == true)
             {
-                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.ApplicationStopped).ConfigureAwait(false);
+                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Interrupted).ConfigureAwait(false);
                 await StartPlayerCaptureCoreAsync(player, cancellationToken).ConfigureAwait(false);
             }
 
@@ -556,7 +556,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
         {
             if (_playSession is not null)
             {
-                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.PlayerLoggedOut).ConfigureAwait(false);
+                await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Logout).ConfigureAwait(false);
             }
 
             _playSession = null;
@@ -730,7 +730,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
             // replaced before the new one is registered.
             if (session.ActiveCapture?.F1SessionUid != header.SessionUidDecimal)
             {
-                await CloseCurrentCaptureAsync(session, receivedAt, CaptureTerminalSignal.ReplacedBySubsequentSession).ConfigureAwait(false);
+                await CloseCurrentCaptureAsync(session, receivedAt, CaptureTerminalSignal.SessionChanged).ConfigureAwait(false);
                 session.ClosedSessionUid = null;
                 var capture = new LocalRaceCapture(
                     Guid.NewGuid(),
@@ -795,7 +795,7 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
                     if (ShouldFinalizeCapture(session.TerminalPacketAt, session.FinalClassificationPacketAt, now))
                     {
                         var endedUid = session.ActiveCapture?.F1SessionUid;
-                        await CloseCurrentCaptureAsync(session, now, CaptureTerminalSignal.F1ReportedComplete).ConfigureAwait(false);
+                        await CloseCurrentCaptureAsync(session, now, CaptureTerminalSignal.SessionEnded).ConfigureAwait(false);
                         // Assigned after closing because closing clears ActiveCapture; the UID is
                         // saved beforehand.
                         session.ClosedSessionUid = endedUid;

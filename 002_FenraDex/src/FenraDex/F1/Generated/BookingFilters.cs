@@ -1,4 +1,3 @@
-using System = global::System;
 using global::System.Linq;
 using global::System.Text.Json.Serialization;
 using global::System.Collections.Generic;
@@ -6,6 +5,7 @@ using global::System.ComponentModel.DataAnnotations;
 
 namespace FenraDex.F1.Generated
 {
+    using System = global::System;
     /// <summary>
     /// Search criteria for bookings. Every filter is a non-nullable value type, so a field absent
     /// from the JSON stays at its default (an all-default timestamp, an empty Guid, the enum's zero

@@ -1,5 +1,4 @@
 using Cafe.F1.Core;
-using Cafe.F1.Core.Abstractions;
 using Microsoft.Data.Sqlite;
 using System;
 using System.Collections.Generic;

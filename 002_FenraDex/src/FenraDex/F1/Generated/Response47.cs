@@ -1,7 +1,7 @@
-using System = global::System;
 
 namespace FenraDex.F1.Generated
 {
+    using System = global::System;
     /// <summary>
     /// Generated from a JSON schema; a regeneration overwrites hand edits, so changes belong in the
     /// schema or in a partial or wrapper type.

@@ -1,6 +1,6 @@
-using System = global::System;
 
 namespace FenraDex.F1.Generated {
+    using System = global::System;
     [System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.7.1.0 (NJsonSchema v11.6.1.0 (Newtonsoft.Json v13.0.0.0))")]
     public class Items12 
     {

@@ -21,7 +21,7 @@ public interface IFenraDexDeviceApi
         string clientVersion,
         CancellationToken cancellationToken = default);
 
-    Task<PairingChallengeDto> CreatePairingChallengeAsync(
+    Task<FenraDex.F1.Generated.PairingChallenge> CreatePairingChallengeAsync(
         string credential,
         CancellationToken cancellationToken = default);
 

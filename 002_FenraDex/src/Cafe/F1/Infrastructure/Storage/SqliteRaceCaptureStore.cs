@@ -183,10 +183,10 @@ ON CONFLICT DO NOTHING;
         command.Parameters.AddWithValue("$body_bytes", batch.Body.Length);
         command.Parameters.AddWithValue("$created_at", Format(batch.CreatedAt));
         // ON CONFLICT DO NOTHING makes a repeated fragment ID or a repeated (capture, sequence)
-        // pair affect 0 rows, which is reported as Duplicate. The foreign key means the capture
+        // pair affect 0 rows, which is reported as AlreadyPresent. The foreign key means the capture
         // row must already exist.
         var rows = await command.ExecuteNonQueryAsync(cancellationToken).ConfigureAwait(false);
-        return rows == 1 ? StoreInsertResult.Inserted : StoreInsertResult.Duplicate;
+        return rows == 1 ? StoreInsertResult.Inserted : StoreInsertResult.AlreadyPresent;
     }
 
     public async Task PreserveRejectedDatagramAsync(
@@ -237,7 +237,7 @@ WHERE capture_id = $capture_id;
         DateTimeOffset endedAt,
         CancellationToken cancellationToken = default)
     {
-        // Every capture still open is closed with CrashOrDisconnect. This includes any capture
+        // Every capture still open is closed with Interrupted. This includes any capture
         // that is open at the moment of the call, not only captures left over from an earlier run.
         const string sql = """
 UPDATE race_capture
@@ -251,7 +251,7 @@ WHERE ended_at IS NULL;
             command.Parameters.AddWithValue("$ended_at", Format(endedAt));
             command.Parameters.AddWithValue(
                 "$signal",
-                (int)CaptureTerminalSignal.CrashOrDisconnect);
+                (int)CaptureTerminalSignal.Interrupted);
         }, cancellationToken);
     }
 

@@ -38,45 +38,37 @@ public sealed partial class RaceCaptureUploader
         var now = _timeProvider.GetUtcNow();
         // The credential is read once per cycle and shared by every request in it.
         var credential = _credentialProvider();
+        int registered = 0, delivered = 0, completed = 0, retried = 0, rejected = 0;
 
-        var registrations = await _store.GetPendingRegistrationsAsync(UploadBatchSize, cancellationToken)
+        var registrations = await _store.ClaimCaptureRegistrationsAsync(now, UploadBatchSize, cancellationToken)
             .ConfigureAwait(false);
         foreach (var registration in registrations)
         {
             try
             {
-                var response = await _api.RegisterCaptureAsync(
-                        registration.CaptureId,
-                        registration.Manifest.ApiPayload,
+                await _api.RegisterCaptureAsync(
                         credential,
+                        registration.Capture,
                         cancellationToken)
                     .ConfigureAwait(false);
-                await _store.MarkRegisteredAsync(
-                        registration.CaptureId,
-                        response.TotalSequences,
-                        now,
+                await _store.MarkCaptureRegisteredAsync(
+                        registration.Capture.CaptureId,
                         cancellationToken)
                     .ConfigureAwait(false);
+                registered++;
             }
             catch (DeviceApiException exception)
             {
-                // A revoked credential is recorded as such and retried on the fixed slow interval
-                // from RetryDelay.
-                var revoked = exception.IsRevoked;
-                // AttemptCount counts earlier failures, so the failure being recorded now is
-                // attempt AttemptCount + 1.
-                var delay = RetryDelay(registration.AttemptCount + 1, exception);
-                await _store.RecordUploadFailureAsync(
-                        UploadArtifactKind.Registration,
-                        registration.CaptureId,
-                        exception.StatusCode,
-                        string.IsNullOrWhiteSpace(exception.ErrorCode)
-                            ? exception.ReasonPhrase
-                            : exception.ErrorCode,
-                        revoked,
+                // A revoked credential is retried on the fixed slow interval from RetryDelay. The
+                // claim already counted this attempt, so AttemptCount is passed as it comes.
+                var delay = RetryDelay(registration.AttemptCount, exception);
+                await _store.MarkCaptureRegistrationRetryAsync(
+                        registration.Capture.CaptureId,
                         now.Add(delay),
+                        ErrorText(exception),
                         cancellationToken)
                     .ConfigureAwait(false);
+                retried++;
             }
         }
 
@@ -104,32 +96,31 @@ public sealed partial class RaceCaptureUploader
                 var chunk = outcome.Chunk;
                 if (outcome.Success)
                 {
-                    var response = outcome.Response!;
-                    await _store.MarkUploadedAsync(
-                            chunk.CaptureId,
-                            chunk.SequenceNumber,
-                            response.TotalSequences,
-                            response.CaptureComplete,
-                            UploadBatchSize,
-                            now,
-                            cancellationToken)
+                    await _store.MarkChunkDeliveredAsync(chunk.ChunkId, now, cancellationToken)
                         .ConfigureAwait(false);
+                    delivered++;
                     continue;
                 }
 
                 var exception = outcome.Failure!;
-                var delay = RetryDelay(chunk.AttemptCount + 1, exception);
-                await _store.RecordUploadFailureAsync(
-                        UploadArtifactKind.Telemetry,
-                        chunk.CaptureId,
-                        exception.StatusCode,
-                        string.IsNullOrWhiteSpace(exception.ErrorCode)
-                            ? exception.ReasonPhrase
-                            : exception.ErrorCode,
-                        exception.IsRevoked,
+                // A client error other than a revoked credential, a timeout (408) or throttling
+                // (429) will not succeed on a resend, so the chunk is rejected for good.
+                if (exception.StatusCode is >= 400 and < 500 and not 408 and not 429 && !exception.IsRevoked)
+                {
+                    await _store.MarkChunkRejectedAsync(chunk.ChunkId, ErrorText(exception), cancellationToken)
+                        .ConfigureAwait(false);
+                    rejected++;
+                    continue;
+                }
+
+                var delay = RetryDelay(chunk.AttemptCount, exception);
+                await _store.MarkChunkRetryAsync(
+                        chunk.ChunkId,
                         now.Add(delay),
+                        ErrorText(exception),
                         cancellationToken)
                     .ConfigureAwait(false);
+                retried++;
             }
 
             // Clearing only after every outcome is recorded keeps a failed store write from
@@ -139,9 +130,9 @@ public sealed partial class RaceCaptureUploader
             return drained;
         }
 
-        // Both a frame budget (batch size times frames per payload) and a chunk count bound this
-        // fetch.
-        var chunks = await _store.GetReadyChunksAsync(UploadBatchSize * RaceCaptureStore.MaxChunkFramesPerPayload, UploadBatchSize, cancellationToken)
+        // Fragments are assembled into chunks before the claim, so this cycle can send them.
+        await _store.PrepareChunksAsync(now, cancellationToken).ConfigureAwait(false);
+        var chunks = await _store.ClaimChunksAsync(now, UploadBatchSize, cancellationToken)
             .ConfigureAwait(false);
         foreach (var chunk in chunks)
         {
@@ -160,45 +151,43 @@ public sealed partial class RaceCaptureUploader
         // considered after its last chunk's state is stored.
         await DrainAsync(awaitRemaining: true).ConfigureAwait(false);
 
-        var completions = await _store.GetReadyCompletionsAsync(UploadBatchSize, cancellationToken)
+        var completions = await _store.ClaimCaptureCompletionsAsync(now, UploadBatchSize, cancellationToken)
             .ConfigureAwait(false);
         foreach (var completion in completions)
         {
             try
             {
-                var response = await _api.CompleteCaptureAsync(
-                        completion.CaptureId,
-                        completion.Manifest.ApiPayload,
+                await _api.CompleteCaptureAsync(
                         credential,
+                        completion,
                         cancellationToken)
                     .ConfigureAwait(false);
-                await _store.MarkUploadedAsync(
-                        completion.CaptureId,
-                        response.TotalSequences,
-                        response.CaptureComplete,
-                        UploadBatchSize,
+                await _store.MarkCaptureCompletedAsync(
+                        completion.Capture.CaptureId,
                         now,
                         cancellationToken)
                     .ConfigureAwait(false);
+                completed++;
             }
             catch (DeviceApiException exception)
             {
-                var delay = RetryDelay(completion.AttemptCount + 1, exception);
-                await _store.RecordUploadFailureAsync(
-                        UploadArtifactKind.Completion,
-                        completion.CaptureId,
-                        exception.StatusCode,
-                        string.IsNullOrWhiteSpace(exception.ErrorCode)
-                            ? exception.ReasonPhrase
-                            : exception.ErrorCode,
-                        exception.IsRevoked,
+                var delay = RetryDelay(completion.AttemptCount, exception);
+                await _store.MarkCaptureCompletionRetryAsync(
+                        completion.Capture.CaptureId,
                         now.Add(delay),
+                        ErrorText(exception),
                         cancellationToken)
                     .ConfigureAwait(false);
+                retried++;
             }
         }
 
-        return new RaceUploadCycleResult(registrations.Count, chunks.Count, completions.Count);
+        // Payloads of chunks delivered longer ago than the retention are purged.
+        await _store.CleanupDeliveredPayloadsAsync(
+                now - TelemetryChunkLimits.DeliveredPayloadRetention,
+                cancellationToken)
+            .ConfigureAwait(false);
+        return new RaceUploadCycleResult(registered, delivered, completed, retried, rejected);
 
         // Wraps API failures as outcomes so one failed chunk does not fault Task.WhenAll and hide
         // the other results.
@@ -209,13 +198,12 @@ public sealed partial class RaceCaptureUploader
         {
             try
             {
-                var response = await _api.SubmitChunkAsync(
-                        chunk.CaptureId,
-                        chunk.ApiPayload,
+                await _api.UploadChunkAsync(
                         uploadCredential,
+                        chunk,
                         ct)
                     .ConfigureAwait(false);
-                return new RaceApiChunkOutcome(chunk, response);
+                return new RaceApiChunkOutcome(chunk);
             }
             catch (DeviceApiException exception)
             {
@@ -223,6 +211,11 @@ public sealed partial class RaceCaptureUploader
             }
         }
     }
+
+    private static string ErrorText(DeviceApiException exception) =>
+        string.IsNullOrWhiteSpace(exception.ErrorCode)
+            ? exception.ReasonPhrase ?? exception.Message
+            : exception.ErrorCode;
 
     private TimeSpan RetryDelay(int attemptCount, DeviceApiException exception)
     {
