@@ -1,0 +1,2 @@
+// Stand-in for the FenraDex server: see StandInServer.
+FenraDex.StandIn.StandInServer.Create(args).Run();
