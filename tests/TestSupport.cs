@@ -16,9 +16,9 @@ namespace CafeF1.Tests;
 /// </summary>
 public sealed class StandIn : IAsyncDisposable
 {
-    private readonly WebApplication _app;
+    private readonly WebApplication? _app;
 
-    private StandIn(WebApplication app, Uri baseAddress)
+    private StandIn(WebApplication? app, Uri baseAddress)
     {
         _app = app;
         BaseAddress = baseAddress;
@@ -35,6 +35,15 @@ public sealed class StandIn : IAsyncDisposable
         await app.StartAsync();
         return new StandIn(app, new Uri(app.Urls.Single() + "/"));
     }
+
+    /// <summary>
+    /// The stand-in that FENRADEX_API_BASE_ADDRESS names, started by hand to watch its output, or
+    /// else one of the test's own.
+    /// </summary>
+    public static Task<StandIn> StartOrConnectAsync() =>
+        Environment.GetEnvironmentVariable("FENRADEX_API_BASE_ADDRESS") is { Length: > 0 } address
+            ? Task.FromResult(new StandIn(null, new Uri(address.TrimEnd('/') + "/")))
+            : StartAsync();
 
     public FenraDexDeviceApiClient CreateClient() =>
         new(new HttpClient(), new DeviceApiOptions(BaseAddress, TimeSpan.FromSeconds(5)));
@@ -61,8 +70,11 @@ public sealed class StandIn : IAsyncDisposable
     public async ValueTask DisposeAsync()
     {
         Http.Dispose();
-        await _app.StopAsync();
-        await _app.DisposeAsync();
+        if (_app is not null)
+        {
+            await _app.StopAsync();
+            await _app.DisposeAsync();
+        }
     }
 }
 

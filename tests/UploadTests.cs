@@ -58,6 +58,38 @@ public class UploadTests
     }
 
     [Fact]
+    public async Task ARevokedCredentialWaitsTheFixedIntervalInsteadOfBackingOff()
+    {
+        using var folder = new TempFolder();
+        await using var server = await StandIn.StartAsync();
+        var registration = await server.EnrollAsync();
+        await server.RevokeAsync(registration.DeviceId);
+        var (store, _) = await ClosedCaptureAsync(folder);
+        var attempts = new List<int>();
+        var uploader = new RaceCaptureUploader(store, server.CreateClient(), () => registration.Credential, new RecordingDelay(attempts));
+
+        Assert.Equal(new RaceUploadCycleResult(0, 0, 0, 1, 0), await uploader.RunOnceAsync());
+        Assert.Empty(attempts);
+        Assert.Empty(await store.ClaimCaptureRegistrationsAsync(DateTimeOffset.UtcNow.AddMinutes(4), 10));
+        Assert.Single(await store.ClaimCaptureRegistrationsAsync(DateTimeOffset.UtcNow.AddMinutes(6), 10));
+    }
+
+    [Fact]
+    public void BackoffDoublesFromTwoSecondsUpToFiveMinutesWithinItsJitter()
+    {
+        var low = new ExponentialJitterRetryDelayStrategy(nextDouble: () => 0);
+        var middle = new ExponentialJitterRetryDelayStrategy(nextDouble: () => 0.5);
+        var high = new ExponentialJitterRetryDelayStrategy(nextDouble: () => 1);
+
+        Assert.Equal(TimeSpan.FromSeconds(2), middle.GetDelay(1));
+        Assert.Equal(TimeSpan.FromSeconds(16), middle.GetDelay(4));
+        Assert.Equal(TimeSpan.FromSeconds(12), low.GetDelay(4));
+        Assert.Equal(TimeSpan.FromSeconds(20), high.GetDelay(4));
+        Assert.Equal(TimeSpan.FromSeconds(225), low.GetDelay(9));
+        Assert.Equal(TimeSpan.FromMinutes(5), high.GetDelay(40));
+    }
+
+    [Fact]
     public async Task AChunkTheServerRefusesIsRejectedAndKeepsTheCaptureIncomplete()
     {
         using var folder = new TempFolder();
