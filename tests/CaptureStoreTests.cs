@@ -14,10 +14,7 @@ public class CaptureStoreTests
     private static async Task<(SqliteRaceCaptureStore Store, LocalRaceCapture Capture)> OpenCaptureAsync(TempFolder folder)
     {
         var store = new SqliteRaceCaptureStore(folder.File("telemetry.db"));
-        await store.InitializeAsync();
-        var capture = new LocalRaceCapture(Guid.NewGuid(), Guid.NewGuid(), "77", 2025, DateTimeOffset.UtcNow);
-        await store.RegisterLocalCaptureAsync(capture);
-        return (store, capture);
+        return (store, await Telemetry.SpoolCaptureAsync(store, datagrams: 0));
     }
 
     [Fact]
@@ -89,10 +86,8 @@ public class CaptureStoreTests
     public async Task CrashRecoveryClosesOpenCapturesAsInterrupted()
     {
         using var folder = new TempFolder();
-        var (store, capture) = await OpenCaptureAsync(folder);
-        var collector = new TelemetryCollector(store, capture.CaptureId, capture.PlaySessionId.ToString("D"));
-        await collector.CaptureAsync(Telemetry.Datagram(77), DateTimeOffset.UtcNow);
-        await collector.FlushAsync();
+        var store = new SqliteRaceCaptureStore(folder.File("telemetry.db"));
+        var capture = await Telemetry.SpoolCaptureAsync(store);
         var registration = Assert.Single(await store.ClaimCaptureRegistrationsAsync(DateTimeOffset.UtcNow, 10));
         Assert.Equal((capture, 1), (registration.Capture, registration.AttemptCount));
         await store.MarkCaptureRegisteredAsync(capture.CaptureId);

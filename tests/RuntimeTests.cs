@@ -1,6 +1,4 @@
 using Cafe.F1.Client;
-using Cafe.F1.Core.Telemetry;
-using Cafe.F1.Infrastructure.Collection;
 using Cafe.F1.Infrastructure.Configuration;
 using Cafe.F1.Infrastructure.Remote;
 using Cafe.F1.Infrastructure.Storage;
@@ -146,12 +144,7 @@ public class RuntimeTests
         await using var server = await StandIn.StartAsync();
         await using var harness = new Harness(server);
         await harness.Settings.SaveAsync(await server.EnrollAsync());
-        await harness.Store.InitializeAsync();
-        var capture = new LocalRaceCapture(Guid.NewGuid(), Guid.NewGuid(), "8", 2025, DateTimeOffset.UtcNow);
-        await harness.Store.RegisterLocalCaptureAsync(capture);
-        var collector = new TelemetryCollector(harness.Store, capture.CaptureId, capture.PlaySessionId.ToString("D"));
-        await collector.CaptureAsync(Telemetry.Datagram(8), DateTimeOffset.UtcNow);
-        await collector.FlushAsync();
+        var capture = await Telemetry.SpoolCaptureAsync(harness.Store);
 
         await harness.Runtime.InitializeAsync();
         await Telemetry.WaitUntilAsync(async () =>

@@ -3,8 +3,11 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Text.Json;
+using Cafe.F1.Core.Telemetry;
+using Cafe.F1.Infrastructure.Collection;
 using Cafe.F1.Infrastructure.Configuration;
 using Cafe.F1.Infrastructure.Remote;
+using Cafe.F1.Infrastructure.Storage;
 using FenraDex.StandIn;
 using Microsoft.AspNetCore.Builder;
 
@@ -95,6 +98,25 @@ public static class Telemetry
         BinaryPrimitives.WriteUInt32LittleEndian(datagram.AsSpan(23), frame + 100);
         System.Text.Encoding.ASCII.GetBytes(body).CopyTo(datagram, 29);
         return datagram;
+    }
+
+    /// <summary>
+    /// Registers a capture of F1 session 77 in the store and spools that many datagrams of it
+    /// through a collector, as the runtime does during a race.
+    /// </summary>
+    public static async Task<LocalRaceCapture> SpoolCaptureAsync(SqliteRaceCaptureStore store, int datagrams = 1)
+    {
+        await store.InitializeAsync();
+        var capture = new LocalRaceCapture(Guid.NewGuid(), Guid.NewGuid(), "77", 2025, DateTimeOffset.UtcNow);
+        await store.RegisterLocalCaptureAsync(capture);
+        var collector = new TelemetryCollector(store, capture.CaptureId, capture.PlaySessionId.ToString("D"));
+        for (uint frame = 0; frame < datagrams; frame++)
+        {
+            await collector.CaptureAsync(Datagram(77, frame: frame), DateTimeOffset.UtcNow);
+        }
+
+        await collector.FlushAsync();
+        return capture;
     }
 
     public static int FreeUdpPort()

@@ -1,5 +1,4 @@
 using Cafe.F1.Core.Telemetry;
-using Cafe.F1.Infrastructure.Collection;
 using Cafe.F1.Infrastructure.Remote;
 using Cafe.F1.Infrastructure.Storage;
 using Cafe.F1.Infrastructure.Upload;
@@ -15,12 +14,7 @@ public class UploadTests
     private static async Task<(SqliteRaceCaptureStore Store, LocalRaceCapture Capture)> ClosedCaptureAsync(TempFolder folder)
     {
         var store = new SqliteRaceCaptureStore(folder.File("telemetry.db"));
-        await store.InitializeAsync();
-        var capture = new LocalRaceCapture(Guid.NewGuid(), Guid.NewGuid(), "5", 2025, DateTimeOffset.UtcNow);
-        await store.RegisterLocalCaptureAsync(capture);
-        var collector = new TelemetryCollector(store, capture.CaptureId, capture.PlaySessionId.ToString("D"));
-        await collector.CaptureAsync(Telemetry.Datagram(5), DateTimeOffset.UtcNow);
-        await collector.FlushAsync();
+        var capture = await Telemetry.SpoolCaptureAsync(store);
         await store.CloseCaptureAsync(capture.CaptureId, DateTimeOffset.UtcNow, CaptureTerminalSignal.SessionEnded);
         return (store, capture);
     }
