@@ -184,3 +184,23 @@ public class RuntimeTests
         Assert.Equal((Path.Combine("/tmp/rig", "device.json"), Path.Combine("/tmp/rig", "telemetry.db")), (configured.SettingsPath, configured.DatabasePath));
     }
 }
+
+public class UpdateServiceTests
+{
+    [Fact]
+    public async Task ACopyVelopackDidNotInstallReportsUpdatesUnavailable()
+    {
+        // As the program's start does, before any update manager exists.
+        Velopack.VelopackApp.Build().Run();
+        foreach (var source in new[] { null, Path.GetTempPath() })
+        {
+            var updates = new VelopackUpdateService(source);
+            var changes = 0;
+            updates.StatusChanged += (_, _) => changes++;
+            await updates.CheckAsync();
+            await updates.DownloadAsync();
+
+            Assert.Equal((ApplicationUpdateState.Unavailable, "0.1.0", 0), (updates.Status.State, updates.Status.CurrentVersion, changes));
+        }
+    }
+}
