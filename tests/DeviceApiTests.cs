@@ -6,9 +6,13 @@ namespace CafeF1.Tests;
 
 public class DeviceApiTests
 {
-    private static PreparedTelemetryChunk Chunk(Guid captureId, string sha256)
+    /// <summary>
+    /// A chunk whose payload is an empty gzip stream, with its true hash unless another is given.
+    /// </summary>
+    private static PreparedTelemetryChunk Chunk(Guid captureId, string? sha256 = null)
     {
         var payload = new byte[] { 0x1f, 0x8b, 8, 0, 0, 0, 0, 0, 0, 3, 3, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
+        sha256 ??= Convert.ToHexStringLower(System.Security.Cryptography.SHA256.HashData(payload));
         return new PreparedTelemetryChunk(Guid.NewGuid(), captureId, 0, sha256, payload.Length, 0, payload, 1);
     }
 
@@ -31,7 +35,7 @@ public class DeviceApiTests
         var capture = new LocalRaceCapture(Guid.NewGuid(), session!.Id, "99", 2025, DateTimeOffset.UtcNow);
         await api.RegisterCaptureAsync(registration.Credential, capture);
         await api.RegisterCaptureAsync(registration.Credential, capture);
-        var chunk = Chunk(capture.CaptureId, Convert.ToHexStringLower(System.Security.Cryptography.SHA256.HashData(Chunk(capture.CaptureId, "").Payload)));
+        var chunk = Chunk(capture.CaptureId);
         var completion = new PendingCaptureCompletion(capture, DateTimeOffset.UtcNow, CaptureTerminalSignal.Logout, [chunk.ChunkId], 1);
         Assert.Equal(409, (await Assert.ThrowsAsync<DeviceApiException>(() => api.CompleteCaptureAsync(registration.Credential, completion))).StatusCode);
         await api.UploadChunkAsync(registration.Credential, chunk);

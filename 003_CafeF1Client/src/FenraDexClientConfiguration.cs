@@ -44,7 +44,7 @@ internal sealed record FenraDexClientConfiguration(
                 "FenraDex",
                 "F1 Client");
         bool? startWithWindows = Value(read, "FENRADEX_START_WITH_WINDOWS") is { } start
-            ? start is "1" || bool.Parse(start is "0" ? bool.FalseString : start)
+            ? start is "1" || (start is not "0" && bool.Parse(start))
             : null;
         return new FenraDexClientConfiguration(
             apiBaseAddress,
