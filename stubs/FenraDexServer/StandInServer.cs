@@ -91,7 +91,7 @@ public static class StandInServer
         {
             lock (state)
             {
-                if (!state.PairingCodes.Remove(code, out var pairing) || pairing.ExpiresAt < DateTimeOffset.UtcNow)
+                if (!state.PairingCodes.TryGetValue(code, out var pairing) || pairing.ExpiresAt < DateTimeOffset.UtcNow)
                 {
                     return Error(404, "pairing_code_invalid");
                 }
@@ -100,6 +100,8 @@ public static class StandInServer
                 {
                     return Error(400, "player_name_required");
                 }
+
+                state.PairingCodes.Remove(code);
 
                 var machine = state.Machines[pairing.MachineId];
                 machine.Session = new PlaySessionDto(Guid.NewGuid(), request.PlayerName.Trim(), null);
