@@ -2,6 +2,8 @@ using Cafe.F1.Client;
 using Cafe.F1.Infrastructure.Configuration;
 using Cafe.F1.Infrastructure.Remote;
 using Cafe.F1.Infrastructure.Storage;
+using System.Security.Cryptography;
+using System.Text.Json;
 
 namespace CafeF1.Tests;
 
@@ -188,7 +190,7 @@ public class RuntimeTests
 public class UpdateServiceTests
 {
     [Fact]
-    public async Task ACopyVelopackDidNotInstallReportsUpdatesUnavailable()
+    public async Task UpdatesAreUnavailableUntilInstalledThenCheckAndDownloadTheFeedsRelease()
     {
         // As the program's start does, before any update manager exists.
         Velopack.VelopackApp.Build().Run();
@@ -202,5 +204,36 @@ public class UpdateServiceTests
 
             Assert.Equal((ApplicationUpdateState.Unavailable, "0.1.0", 0), (updates.Status.State, updates.Status.CurrentVersion, changes));
         }
+
+        // The locator is process-wide: from here on Velopack sees an installed 0.1.0.
+        using var folder = new TempFolder();
+        var packages = Directory.CreateDirectory(folder.File("packages")).FullName;
+        var feed = Directory.CreateDirectory(folder.File("feed")).FullName;
+        var locator = new Velopack.Locators.TestVelopackLocator("FenraDex.F1.Client", "0.1.0", packages, null);
+        Velopack.VelopackApp.Build().SetLocator(locator).Run();
+        var package = "FenraDex.F1.Client-0.2.0-full.nupkg";
+        byte[] bytes = [1, 2, 3, 4, 5];
+        File.WriteAllBytes(Path.Combine(feed, package), bytes);
+        var channel = locator.Channel ?? (OperatingSystem.IsWindows() ? "win" : OperatingSystem.IsMacOS() ? "osx" : "linux");
+        File.WriteAllText(
+            Path.Combine(feed, $"releases.{channel}.json"),
+            JsonSerializer.Serialize(new
+            {
+                Assets = new[]
+                {
+                    new
+                    {
+                        PackageId = "FenraDex.F1.Client", Version = "0.2.0", Type = "Full", FileName = package,
+                        SHA1 = Convert.ToHexString(SHA1.HashData(bytes)), SHA256 = Convert.ToHexString(SHA256.HashData(bytes)), Size = bytes.Length
+                    }
+                }
+            }));
+
+        var installed = new VelopackUpdateService(feed);
+        await installed.CheckAsync();
+        Assert.Equal((ApplicationUpdateState.Available, "0.2.0"), (installed.Status.State, installed.Status.AvailableVersion));
+        await installed.DownloadAsync();
+        Assert.Equal((ApplicationUpdateState.ReadyToRestart, 100), (installed.Status.State, installed.Status.DownloadProgress));
+        Assert.True(File.Exists(Path.Combine(packages, package)));
     }
 }

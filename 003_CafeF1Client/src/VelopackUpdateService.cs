@@ -90,7 +90,7 @@ internal sealed class VelopackUpdateService : IApplicationUpdateService
             return;
         }
 
-        _manager.ApplyUpdatesAndRestart(_update.TargetFullRelease);
+        _manager.WaitExitThenApplyUpdates(_update.TargetFullRelease, silent: false, restart: true);
     }
 
     private void SetStatus(ApplicationUpdateStatus status)
