@@ -1,9 +1,9 @@
+using System.Security.Cryptography;
+using System.Text.Json;
 using Cafe.F1.Client;
 using Cafe.F1.Infrastructure.Configuration;
 using Cafe.F1.Infrastructure.Remote;
 using Cafe.F1.Infrastructure.Storage;
-using System.Security.Cryptography;
-using System.Text.Json;
 
 namespace CafeF1.Tests;
 
