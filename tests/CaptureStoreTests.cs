@@ -100,6 +100,9 @@ public class CaptureStoreTests
         await restarted.PrepareChunksAsync(crashAt);
         var chunk = Assert.Single(await restarted.ClaimChunksAsync(crashAt, 10));
         await restarted.MarkChunkDeliveredAsync(chunk.ChunkId, crashAt);
+        // A late retry or rejection of the delivered chunk leaves it delivered.
+        await restarted.MarkChunkRetryAsync(chunk.ChunkId, crashAt, "late");
+        await restarted.MarkChunkRejectedAsync(chunk.ChunkId, "late");
 
         var completion = Assert.Single(await restarted.ClaimCaptureCompletionsAsync(crashAt, 10));
         Assert.Equal(CaptureTerminalSignal.Interrupted, completion.TerminalSignal);

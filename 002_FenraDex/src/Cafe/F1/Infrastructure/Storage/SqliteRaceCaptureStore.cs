@@ -832,6 +832,10 @@ RETURNING capture_id, play_session_id, f1_session_uid, packet_format,
             },
             cancellationToken);
 
+    /// <summary>
+    /// The state = 0 guard ignores late retries and rejections for chunks that are already
+    /// delivered or rejected.
+    /// </summary>
     private Task ExecuteChunkErrorAsync(
         Guid id,
         int state,
@@ -842,7 +846,7 @@ RETURNING capture_id, play_session_id, f1_session_uid, packet_format,
             """
 UPDATE telemetry_chunk
 SET state = $state, next_attempt_at = $next, last_error = $error, updated_at = $now
-WHERE chunk_id = $id;
+WHERE chunk_id = $id AND state = 0;
 """,
             command =>
             {

@@ -48,22 +48,24 @@ public sealed class LoopbackUdpReceiver
         // Runs after Bind succeeds, so callers can wait on it before sending packets.
         onBound();
 
-        // Rent can return a larger array, so reads are sliced to MaximumDatagramBytes. A longer
-        // datagram does not fit in this buffer.
-        var buffer = ArrayPool<byte>.Shared.Rent(_options.MaximumDatagramBytes);
+        // Every UDP datagram fits in 65535 bytes, so none is cut short or fails the receive; one
+        // longer than MaximumDatagramBytes is dropped below.
+        var buffer = ArrayPool<byte>.Shared.Rent(65535);
         try
         {
             EndPoint remote = new IPEndPoint(IPAddress.Loopback, 0);
             while (!cancellationToken.IsCancellationRequested)
             {
                 var result = await socket.ReceiveFromAsync(
-                        buffer.AsMemory(0, _options.MaximumDatagramBytes),
+                        buffer.AsMemory(0, 65535),
                         SocketFlags.None,
                         remote,
                         cancellationToken)
                     .ConfigureAwait(false);
-                // Datagrams whose source is not loopback are dropped without calling the handler.
-                if (result.RemoteEndPoint is not IPEndPoint source || !IPAddress.IsLoopback(source.Address))
+                // Datagrams whose source is not loopback, or that are longer than
+                // MaximumDatagramBytes, are dropped without calling the handler.
+                if (result.RemoteEndPoint is not IPEndPoint source || !IPAddress.IsLoopback(source.Address)
+                    || result.ReceivedBytes > _options.MaximumDatagramBytes)
                 {
                     continue;
                 }
