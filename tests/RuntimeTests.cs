@@ -4,6 +4,7 @@ using Cafe.F1.Client;
 using Cafe.F1.Infrastructure.Configuration;
 using Cafe.F1.Infrastructure.Remote;
 using Cafe.F1.Infrastructure.Storage;
+using Microsoft.Data.Sqlite;
 
 namespace CafeF1.Tests;
 
@@ -55,6 +56,15 @@ public class RuntimeTests
             return Status!;
         }
 
+        public async Task ExecuteAsync(string sql)
+        {
+            await using var connection = new SqliteConnection($"Data Source={Configuration.DatabasePath}");
+            await connection.OpenAsync();
+            await using var command = connection.CreateCommand();
+            command.CommandText = sql;
+            await command.ExecuteNonQueryAsync();
+        }
+
         public async ValueTask DisposeAsync()
         {
             await Runtime.DisposeAsync();
@@ -97,6 +107,23 @@ public class RuntimeTests
         await harness.WaitForAsync(status => status.ShowingCompletion && status.Upload?.IsUploaded == true);
         Assert.Equal((null, false), (harness.Status.PlayerName, harness.Status.LogoutPending));
         Assert.True(harness.Runtime.CanRestartForUpdate);
+    }
+
+    [Fact]
+    public async Task AStoreErrorInTheFlushLoopEndsTheCaptureRunWithoutLosingTheRace()
+    {
+        await using var server = await StandIn.StartAsync();
+        await using var harness = new Harness(server);
+        await harness.Runtime.InitializeAsync();
+        await harness.Runtime.EnrollAsync(await server.IssueTokenAsync());
+        await harness.PairAsync(server, "Lewis");
+        await harness.ExecuteAsync("CREATE TRIGGER refuse BEFORE INSERT ON telemetry_fragment BEGIN SELECT RAISE(ABORT, 'store unavailable'); END;");
+
+        await Telemetry.SendAsync(harness.Configuration.UdpPort, Telemetry.Datagram(44));
+        await harness.WaitForAsync(status => status.State == FenraDexRuntimeState.Error);
+        await harness.ExecuteAsync("DROP TRIGGER refuse;");
+        await harness.Runtime.LogoutPlayerAsync();
+        await harness.WaitForAsync(status => status.ShowingCompletion && status.Upload is { HasRace: true, IsUploaded: true });
     }
 
     [Fact]

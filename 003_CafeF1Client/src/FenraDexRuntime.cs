@@ -541,7 +541,8 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
                 _recentPlaySessionId = null;
                 await StartPlayerCaptureCoreAsync(player, cancellationToken).ConfigureAwait(false);
             }
-            else if (_playerCapture?.RunTask.IsCompleted == true)
+            // A capture that ended, or that a low disk kept from starting, is started again.
+            else if (_playerCapture is null || _playerCapture.RunTask.IsCompleted)
             {
                 await StopPlayerCaptureCoreAsync(CaptureTerminalSignal.Interrupted).ConfigureAwait(false);
                 await StartPlayerCaptureCoreAsync(player, cancellationToken).ConfigureAwait(false);
@@ -809,6 +810,14 @@ internal sealed class FenraDexRuntime : IAsyncDisposable
         }
         catch (OperationCanceledException) when (session.Stop.IsCancellationRequested)
         {
+        }
+        catch (Exception exception)
+        {
+            // A store error ends the capture run as a receiver failure does, so stopping it never
+            // rethrows; the heartbeat path then restarts it.
+            session.Failure = exception;
+            session.Stop.Cancel();
+            SetStatus(FenraDexRuntimeState.Error, "Telemetry capture stopped: " + exception.Message);
         }
     }
 

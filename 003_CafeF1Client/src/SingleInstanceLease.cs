@@ -6,6 +6,7 @@ internal sealed class SingleInstanceLease : IDisposable
     private readonly EventWaitHandle _activation;
     private readonly CancellationTokenSource _stop = new();
     private bool _ownsMutex;
+    private Task _listener = Task.CompletedTask;
 
     private SingleInstanceLease(Mutex mutex, EventWaitHandle activation, bool ownsMutex)
     {
@@ -38,7 +39,7 @@ internal sealed class SingleInstanceLease : IDisposable
     public void ListenForActivation(Action activate)
     {
         ArgumentNullException.ThrowIfNull(activate);
-        _ = Task.Run(() =>
+        _listener = Task.Run(() =>
         {
             var handles = new WaitHandle[] { _activation, _stop.Token.WaitHandle };
             // Index 0 is the activation event; any other index means Dispose cancelled the token,
@@ -54,6 +55,9 @@ internal sealed class SingleInstanceLease : IDisposable
     public void Dispose()
     {
         _stop.Cancel();
+        // The listener ends before the handles it waits on are disposed. Activate only posts to
+        // the UI thread, so this wait does not block on it.
+        _listener.Wait();
         // Only the owning copy releases the mutex, since ReleaseMutex throws when the caller does
         // not hold it.
         if (_ownsMutex)
