@@ -94,7 +94,7 @@ public sealed class TelemetryBatcher
             await _body.WriteAsync(ndjsonLine, cancellationToken).ConfigureAwait(false);
             // Batches are sealed early at 1 MiB (1,048,576 bytes), half the hard limit, so
             // ordinary batches stay well below it.
-            if (_body.Length >= 1_048_576)
+            if (_body.Length >= TelemetryBatchLimits.TargetBodyBytes)
             {
                 await PersistCurrentAsync(cancellationToken).ConfigureAwait(false);
             }

@@ -162,7 +162,7 @@ ON CONFLICT DO NOTHING;
         ArgumentNullException.ThrowIfNull(batch);
         // This mirrors the CHECK on body_bytes (1 to 2097152). Rejecting here gives an
         // ArgumentException instead of a SQLite constraint error.
-        if (batch.Body.Length is < 1 or > 2 * 1024 * 1024)
+        if (batch.Body.Length is < 1 or > TelemetryBatchLimits.MaximumBodyBytes)
         {
             throw new ArgumentException("Telemetry fragment must be between 1 byte and 2 MiB.", nameof(batch));
         }
@@ -645,7 +645,7 @@ ORDER BY fragment_sequence;
                     // fragment is added only if the total stays within 4 MiB. Example: bodies of
                     // 1.5, 1.5 and 1.5 MiB make a 3 MiB chunk, because adding the third would
                     // reach 4.5 MiB. The third body is left for the next loop pass.
-                    if (buffered.Count > 0 && bufferedBytes + body.Length > 4 * 1024 * 1024)
+                    if (buffered.Count > 0 && bufferedBytes + body.Length > TelemetryChunkLimits.TargetUncompressedBytes)
                     {
                         limitReached = true;
                         break;
@@ -667,7 +667,7 @@ ORDER BY fragment_sequence;
             // fragment has waited MaximumAggregationAge, or the 4 MiB limit is hit or reached.
             // Otherwise the fragments stay unassembled until a later pass.
             var aged = now - buffered[0].CreatedAt >= TelemetryChunkLimits.MaximumAggregationAge;
-            if (!terminal && !aged && !limitReached && bufferedBytes < 4 * 1024 * 1024)
+            if (!terminal && !aged && !limitReached && bufferedBytes < TelemetryChunkLimits.TargetUncompressedBytes)
             {
                 return;
             }
@@ -692,7 +692,7 @@ ORDER BY fragment_sequence;
             var payload = compressed.ToArray();
             // The size is checked on the compressed payload, because that is what gets uploaded.
             // The exception stops the whole preparation pass, and the fragments stay unassembled.
-            if (payload.Length > 8 * 1024 * 1024)
+            if (payload.Length > TelemetryChunkLimits.MaximumCompressedBytes)
             {
                 throw new InvalidDataException("A compressed telemetry chunk exceeds the 8 MiB upload limit.");
             }

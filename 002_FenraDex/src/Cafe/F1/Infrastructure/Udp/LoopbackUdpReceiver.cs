@@ -1,6 +1,7 @@
 using System.Buffers;
 using System.Net;
 using System.Net.Sockets;
+using Cafe.F1.Core.Telemetry;
 
 namespace Cafe.F1.Infrastructure.Udp;
 
@@ -19,8 +20,8 @@ public sealed class LoopbackUdpReceiver
             throw new ArgumentOutOfRangeException(nameof(options), "UDP port is outside the valid range.");
         }
 
-        // 29 bytes is the smallest size accepted; 65535 is the upper bound.
-        if (_options.MaximumDatagramBytes is < 29 or > 65535)
+        // The F1 header length is the smallest size accepted; 65535 is the upper bound.
+        if (_options.MaximumDatagramBytes is < F1PacketHeaderReader.HeaderLength or > 65535)
         {
             throw new ArgumentOutOfRangeException(nameof(options), "Maximum datagram size is outside 29..65535.");
         }
