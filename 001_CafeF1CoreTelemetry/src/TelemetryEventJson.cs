@@ -31,9 +31,9 @@ public static class TelemetryEventJson {
             writer.WriteStartObject();
             writer.WriteNumber("sequence", telemetryEvent.Sequence);
             writer.WriteString("receivedAt", FormatTimestamp(telemetryEvent.ReceivedAt));
-            writer.WriteNumber("packetFormat", (int)telemetryEvent.Header.PacketFormat);
-            writer.WriteNumber("packetVersion", (int)telemetryEvent.Header.PacketVersion);
-            writer.WriteNumber("packetId", (int)telemetryEvent.Header.PacketId);
+            writer.WriteNumber("packetFormat", telemetryEvent.Header.PacketFormat);
+            writer.WriteNumber("packetVersion", telemetryEvent.Header.PacketVersion);
+            writer.WriteNumber("packetId", telemetryEvent.Header.PacketId);
             // The session UID is written as a decimal string so readers that parse numbers as
             // doubles keep every digit of a 64-bit value.
             writer.WriteString("sessionUID", telemetryEvent.Header.SessionUidDecimal);
