@@ -205,7 +205,7 @@ VALUES ($id, $capture_id, $sequence, $received_at, $payload, $reason, $created_a
         command.Parameters.AddWithValue("$sequence", datagram.Sequence);
         command.Parameters.AddWithValue("$received_at", Format(datagram.ReceivedAt));
         command.Parameters.Add("$payload", SqliteType.Blob).Value = datagram.Payload;
-        command.Parameters.AddWithValue("$reason", Redact(datagram.Reason));
+        command.Parameters.AddWithValue("$reason", Truncate(datagram.Reason));
         command.Parameters.AddWithValue("$created_at", Format(_timeProvider.GetUtcNow()));
         await command.ExecuteNonQueryAsync(cancellationToken).ConfigureAwait(false);
     }
@@ -393,7 +393,7 @@ RETURNING chunk_id, capture_id, chunk_sequence, sha256,
     {
         if (maximumItems <= 0) throw new ArgumentOutOfRangeException(nameof(maximumItems));
         var captures = new List<(LocalRaceCapture Capture, DateTimeOffset EndedAt,
-            CaptureTerminalSignal Signal, int ChunkCount)>();
+            CaptureTerminalSignal Signal, int AttemptCount)>();
 
         await using var connection = await OpenAsync(cancellationToken).ConfigureAwait(false);
         await using (var command = connection.CreateCommand())
@@ -448,7 +448,7 @@ LIMIT $limit;
                 pending.EndedAt,
                 pending.Signal,
                 chunkIds,
-                pending.ChunkCount);
+                pending.AttemptCount);
             completions.Add(completion);
             // Unlike the chunk and registration claims, the increment here is a separate statement
             // that runs after reading. It runs once for each capture returned.
@@ -828,7 +828,7 @@ RETURNING capture_id, play_session_id, f1_session_uid, packet_format,
             {
                 AddIdAndNow(command, id);
                 command.Parameters.AddWithValue("$next", Format(nextAttemptAt));
-                command.Parameters.AddWithValue("$error", Redact(error));
+                command.Parameters.AddWithValue("$error", Truncate(error));
             },
             cancellationToken);
 
@@ -853,7 +853,7 @@ WHERE chunk_id = $id AND state = 0;
                 AddIdAndNow(command, id);
                 command.Parameters.AddWithValue("$state", state);
                 command.Parameters.AddWithValue("$next", Format(nextAttemptAt));
-                command.Parameters.AddWithValue("$error", Redact(error));
+                command.Parameters.AddWithValue("$error", Truncate(error));
             },
             cancellationToken);
 
@@ -914,6 +914,6 @@ WHERE chunk_id = $id AND state = 0;
     /// <summary>
     /// Stored error text is cut to the first 1000 characters. Shorter text is kept as is.
     /// </summary>
-    private static string Redact(string value) =>
+    private static string Truncate(string value) =>
         value.Length <= MaximumStoredErrorLength ? value : value[..MaximumStoredErrorLength];
 }
